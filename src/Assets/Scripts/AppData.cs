@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class AppData
+{
+    public int AppId;
+}

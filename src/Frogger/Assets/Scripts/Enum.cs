@@ -1,0 +1,7 @@
+public enum ModoDeJogo {
+	foqueNoPersonagem,
+	indiqueSaida,
+	maleta,
+	encontreOsSuspeitos,
+	todosSaoSuspeitos
+}

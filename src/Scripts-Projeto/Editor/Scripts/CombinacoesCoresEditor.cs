@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CombinacoesCoresEditor : MonoBehaviour {
+
+    public CombinacoesCores combinacoesCores;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class BotaDeSaidaHolder : MonoBehaviour {
+
+    public BotaoDeSaida btEsquerda;
+    public BotaoDeSaida btDireita;
+}

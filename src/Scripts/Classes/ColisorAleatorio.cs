@@ -1,0 +1,39 @@
+using UnityEngine;
+
+public class ColisorAleatorio : MonoBehaviour {
+
+    public bool PodeMudarSentido;
+
+    public int passagens;
+    public int trocas;
+
+    private void OnTriggerEnter(Collider col)
+    {
+        if (col.tag == "Pessoa")
+        {
+            var p = col.GetComponent<PersonagemMovimento>();
+
+            if (p != null)
+            {
+                passagens++;
+                var f = Random.value;
+
+                if (f > 0.5f)
+                {
+                    trocas++;
+                    p.ChangeDirection();
+                }
+
+                if (PodeMudarSentido)
+                {
+                    var theInt = (int)(f * 100); // Transforma no valor bruto.
+                    if (theInt % 2 > 0)
+                    {
+                        p.Subindo = !p.Subindo;
+                    }
+                }
+
+            }
+        }
+    }
+}
