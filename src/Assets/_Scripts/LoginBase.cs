@@ -71,8 +71,8 @@ public class LoginBase : MonoBehaviour
 
         if(logOff)
         {
-            login.LimparLogin();
             GameController.instance.SavePlayerData(true);
+            login.LimparLogin();
             loginHolder.rtHolderGeral.anchoredPosition = Vector2.up * Screen.height;
             loginHolder.rtMovingArea.anchoredPosition = Vector2.zero;
             LeanTween.moveY(loginHolder.rtHolderGeral, 0, introDelay).setEase(tweenTypeExit).setOnComplete(_finishIntro);

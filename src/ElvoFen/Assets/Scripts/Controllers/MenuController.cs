@@ -53,6 +53,7 @@ public class MenuController : MonoBehaviour {
         _outStagePosition = Vector2.right * imageGameplayDistance;
         _finishMovingPages = () => FinishMovingPages();
         menuSuperior.logoffDelegate += Close;
+        menuSuperior.changeSoundDelegate = _audioController.ChangeAudioEnable;
         _currentGameplay = (int)GameController.ModoDeJogoEscolhido;
         _checkMarks = new CheckMarkHolder[_numberOfGameplays];
         CheckMarkHolder cmPrefab = Resources.Load("ArtsContents/Prefabs/Menu/PRF_CheckMark_Menu", typeof(CheckMarkHolder)) as CheckMarkHolder;

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class Spawn : MonoBehaviour {
+
+    public bool sobe;
+    public bool fixo;
+}
