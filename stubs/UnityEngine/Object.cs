@@ -183,7 +183,8 @@ namespace UnityEngine
         internal bool Step()
         {
             if (!owner || !owner.gameObject.activeInHierarchy) return false;
-            return routine.MoveNext();
+            try { return routine.MoveNext(); }
+            catch (Exception e) { Host.errors.Add(e); Debug.Log(e); return false; }
         }
 
         // Whether what the routine yielded lets it go on this frame.

@@ -168,8 +168,14 @@ namespace UnityEngine
             call = Send(url, form);
         }
 
+        static int pending;
+
+        // Whether a web call is still on its way.
+        public static bool anyPending { get { return pending > 0; } }
+
         static async Task<(string, string)> Send(string url, WWWForm form)
         {
+            System.Threading.Interlocked.Increment(ref pending);
             try
             {
                 using (var client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) })
@@ -183,6 +189,7 @@ namespace UnityEngine
             {
                 return ("", e.GetBaseException().Message);
             }
+            finally { System.Threading.Interlocked.Decrement(ref pending); }
         }
 
         public bool isDone { get { return call.IsCompleted; } }
