@@ -163,6 +163,7 @@ public static class Niveis
         ss.stageButtonsDefault = Enumerable.Range(1, 4).Select(i => BotaoDeFase("Fase A" + i, ss.rtDefaultButtons)).ToArray();
         ss.stageButtonsOutside = Enumerable.Range(1, 4).Select(i => BotaoDeFase("Fase B" + i, ss.rtOutsideButtons)).ToArray();
         ss.btMoveLeft = Botao("Fases Anteriores", ss.container.transform, () => fases.BtNextPage(false));
+        ss.btMoveLeft.interactable = false;
         ss.btMoveRight = Botao("Proximas Fases", ss.container.transform, () => fases.BtNextPage(true));
         Botao("Voltar", ss.container.transform, fases.BtVoltar);
         fases.rtLoading = Rect("Carregando", fases.transform);
