@@ -38,7 +38,7 @@ public static class Niveis
             var p = Objeto<Personagem>("Personagem", null);
             p.tag = "Pessoa";
             p.gameObject.layer = LayerMask.NameToLayer("Personagem");
-            p.gameObject.AddComponent<BoxCollider>().size = new Vector3(2, 4, 0.5f);
+            p.gameObject.AddComponent<BoxCollider>().size = new Vector3(4, 4, 0.5f);
             p.gameObject.AddComponent<PersonagemMovimento>();
             var anim = p.gameObject.AddComponent<CharAnimation>();
             anim.anmCorpoFundo = Objeto<Animator>("Corpo", p.transform);
@@ -48,7 +48,7 @@ public static class Niveis
             var clique = Objeto<PersonagemOnMouseDown>("Clique", p.transform);
             clique.personagem = p;
             var caixa = clique.gameObject.AddComponent<BoxCollider>();
-            caixa.size = new Vector3(2, 4, 0.5f);
+            caixa.size = new Vector3(4, 4, 0.5f);
             caixa.isTrigger = true;
             return p;
         });
