@@ -111,6 +111,13 @@ public class Nivel0Testes : TesteDoJogo
         Assert.Equal(35, Hoje(Salvo("1234567")).pontosTotal);
         Assert.Contains("<pontosTotal>35</pontosTotal>", servidor.Registros["1234567"].Last());
         Assert.False(PlayerPrefs.HasKey(""));
+
+        // Depois do logoff, o visitante digitado entra sem o servidor.
+        Exemplo.Digitar("Matricula", "visitante");
+        Exemplo.Digitar("Senha", "visitante");
+        Clicar("Entrar");
+        Rodar(0.6f);
+        Assert.Contains("txtUser: Usuário: Visitante", Tela);
     }
 
     [Fact]

@@ -30,6 +30,7 @@ public class Login : MonoBehaviour
         if(codigo.ToLower() == "visitante" && senha.ToLower() == "visitante")
         {
             IdUsuario = "0000000";
+            Conectado = false;
             Sucesso = true;
             Resposta = "Logando como visitante...";
             return true;
