@@ -182,7 +182,7 @@ public static class Niveis
         var gc = Controlador();
         var cam = Objeto<Camera>("Camera Principal", gc.transform);
         cam.tag = "MainCamera";
-        gc.gameObject.AddComponent<AnimationController>();
+        Objeto<AnimationController>("AnimationController", gc.transform);
         var audio = Objeto<AudioController>("AudioController", gc.transform);
         Preencher(audio);
 

@@ -48,7 +48,7 @@ public class Servidor
         {
             var f = r.Form;
             string codigo = f["CodPessoa"], senha = f["senha"];
-            if (string.IsNullOrEmpty(f["idGame"]) || codigo == null || senha == null) return Results.BadRequest();
+            if (string.IsNullOrEmpty(f["idGame"]) || codigo == null || senha == null) return Results.Text(Texto("[1] Dados incompletos"), "text/xml");
             if (!_contas.TryGetValue(codigo, out var certa) || certa != senha) return Results.Text(Texto("[2] Código e senha não conferem"), "text/xml");
             string sessao = Guid.NewGuid().ToString();
             lock (_trava) _sessoes[sessao] = codigo;
