@@ -97,10 +97,10 @@ public static class Exemplo
         float y = Screen.height / 2f;
         for (int i = 0; i <= 10; i++)
         {
-            Input.Set(new Vector3(x0 + (x1 - x0) * i / 10, y), true);
+            Input.Set(new Vector2(x0 + (x1 - x0) * i / 10, y), true);
             Host.Frame(Quadro);
         }
-        Input.Set(new Vector3(x1, y), false);
+        Input.Set(new Vector2(x1, y), false);
         Rodar(1);
     }
 

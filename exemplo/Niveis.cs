@@ -45,22 +45,11 @@ public static class Niveis
             anim.anmMaleta = Objeto<Animator>("Maleta", p.transform);
             anim.anmCorpoFundo.gameObject.AddComponent<SpriteRenderer>();
             anim.anmMaleta.gameObject.AddComponent<SpriteRenderer>();
-            var clique = Objeto<PersonagemOnMouseDown>("Clique", p.transform);
-            clique.personagem = p;
-            var caixa = clique.gameObject.AddComponent<BoxCollider>();
-            caixa.size = new Vector3(4, 4, 0.5f);
-            caixa.isTrigger = true;
+            Caixa<PersonagemOnMouseDown>("Clique", p.transform, Vector3.zero, new Vector3(4, 4, 0.5f), 0).personagem = p;
             return p;
         });
 
-        _prfMaleta = Host.RegisterPrefab(null, () =>
-        {
-            var m = Objeto<MaletaPassageira>("Maleta", null);
-            var caixa = m.gameObject.AddComponent<BoxCollider>();
-            caixa.size = new Vector3(2.5f, 4, 1);
-            caixa.isTrigger = true;
-            return m;
-        });
+        _prfMaleta = Host.RegisterPrefab(null, () => Caixa<MaletaPassageira>("Maleta", null, Vector3.zero, new Vector3(2.5f, 4, 1), 0));
 
         _prfBotoesSaida = Host.RegisterPrefab(null, () =>
         {

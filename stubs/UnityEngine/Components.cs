@@ -84,9 +84,7 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point;
-        public float distance;
         public Collider collider;
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
     }
 
     public static class Physics
@@ -102,7 +100,7 @@ namespace UnityEngine
                 if (t.HasValue && t.Value <= best)
                 {
                     best = t.Value;
-                    hitInfo = new RaycastHit { point = origin + dir * t.Value, distance = t.Value, collider = col };
+                    hitInfo = new RaycastHit { point = origin + dir * t.Value, collider = col };
                 }
             }
             return hitInfo.collider != null;
@@ -148,7 +146,6 @@ namespace UnityEngine
         public float speed = 1;
         public bool isInitialized { get { return enabled && gameObject.activeInHierarchy; } }
         public void SetInteger(string name, int value) { integers[name] = value; }
-        public int GetInteger(string name) { integers.TryGetValue(name, out var v); return v; }
     }
 
     public enum TransparencySortMode { Default, Perspective, Orthographic, CustomAxis }
@@ -209,10 +206,9 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1;
         public bool isPlaying { get; private set; }
-        public int oneShots { get; private set; }
         public void Play() { isPlaying = clip != null; }
         public void Stop() { isPlaying = false; }
-        public void PlayOneShot(AudioClip clip) { oneShots++; }
+        public void PlayOneShot(AudioClip clip) { }
     }
 
     public static class AudioListener
