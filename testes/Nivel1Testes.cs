@@ -41,7 +41,7 @@ public class Nivel1Testes : TesteDoJogo
         var elevador = Exemplo.Achar("Elevador").GetComponent<Elevador>();
         var andarInicial = pessoas.Select(p => p.transform.position.y).ToList();
         var estados = new HashSet<Elevador.State>();
-        bool virou = false, mudouDeAndar = false;
+        bool virou = false, mudouDeAndar = false, naEscada = false, noElevador = false;
         for (int f = 0; f < 30 * 15; f++)
         {
             var direcao = pessoas.Select(p => p.transform.right.x > 0).ToList();
@@ -50,9 +50,14 @@ public class Nivel1Testes : TesteDoJogo
             Assert.All(pessoas, p => Assert.InRange(p.transform.position.x, -82, 82));
             virou |= pessoas.Where((p, i) => direcao[i] != p.transform.right.x > 0).Any();
             mudouDeAndar |= pessoas.Where((p, i) => Math.Abs(p.transform.position.y - andarInicial[i]) > 24).Any();
+            var entreAndares = pessoas.Where(p => p.transform.position.y > -14 && p.transform.position.y < 9).ToList();
+            naEscada |= entreAndares.Any(p => p.transform.position.x < 0);
+            noElevador |= entreAndares.Any(p => p.transform.parent == elevador.cabine);
         }
         Assert.True(virou);
         Assert.True(mudouDeAndar);
+        Assert.True(naEscada);
+        Assert.True(noElevador);
         Assert.Superset(new HashSet<Elevador.State> { Elevador.State.seraChamado, Elevador.State.aguardandoEntrar, Elevador.State.levando, Elevador.State.chamado }, estados);
         Assert.Empty(Host.errors);
     }
