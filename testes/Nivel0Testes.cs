@@ -73,7 +73,7 @@ public class Nivel0Testes : TesteDoJogo
         Assert.Contains("txtAvisoFalha: Falha ao realizar login. Código e senha não conferem.", Tela);
         Assert.Contains("botões: Fechar Aviso", Tela);
 
-        Dispose();
+        PararServidor();
         Clicar("Fechar Aviso");
         Exemplo.Digitar("Senha", "senha123");
         Clicar("Entrar");

@@ -44,7 +44,18 @@ public abstract class TesteDoJogo : IDisposable
         HttpClient.DefaultProxy = new WebProxy(_app.Urls.First());
     }
 
-    public void Dispose() { _app?.StopAsync().Wait(); }
+    protected void PararServidor()
+    {
+        _app?.StopAsync().Wait();
+        _app = null;
+    }
+
+    // Nenhuma mensagem do jogo pode ter lançado uma exceção.
+    public void Dispose()
+    {
+        PararServidor();
+        Assert.Empty(Host.errors);
+    }
 
     protected static string Tela { get { return Exemplo.Tela(); } }
     protected static void Rodar(float segundos) { Exemplo.Rodar(segundos); }
