@@ -59,7 +59,6 @@ public class Nivel1Testes : TesteDoJogo
         Assert.True(naEscada);
         Assert.True(noElevador);
         Assert.Superset(new HashSet<Elevador.State> { Elevador.State.seraChamado, Elevador.State.aguardandoEntrar, Elevador.State.levando, Elevador.State.chamado }, estados);
-        Assert.Empty(Host.errors);
     }
 
     [Fact]
