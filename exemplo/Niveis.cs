@@ -261,8 +261,10 @@ public static class Niveis
         };
         var escada = Caixa<ColisorEscada>("Escada", m.transform, new Vector3(-17.5f, -2.5f, 1), new Vector3(25, 29, 0.5f), 0);
         escada.colisorDeIdle = true;
-        Faixa(Caixa<ColisorEscada>("Escada Entrada 0", m.transform, new Vector3(-36, -15, 0.5f), new Vector3(1, 4, 2), 0));
-        Faixa(Caixa<ColisorEscada>("Escada Entrada 1", m.transform, new Vector3(1, 10, 0.5f), new Vector3(1, 4, 2), 180));
+        var entrada0 = Caixa<ColisorEscada>("Escada Entrada 0", m.transform, new Vector3(-36, -15, 0.5f), new Vector3(1, 4, 2), 0);
+        Faixa(entrada0.transform, out entrada0.entryPoint, out entrada0.exitPoint);
+        var entrada1 = Caixa<ColisorEscada>("Escada Entrada 1", m.transform, new Vector3(1, 10, 0.5f), new Vector3(1, 4, 2), 180);
+        Faixa(entrada1.transform, out entrada1.entryPoint, out entrada1.exitPoint);
 
         var elevador = Objeto<Elevador>("Elevador", m.transform);
         elevador.numeroDeAndares = 2;
@@ -275,23 +277,20 @@ public static class Niveis
         {
             float y = andar == 0 ? -15 : 10;
             var externo = Caixa<ElevadorExterno>("Porta " + andar, elevador.transform, new Vector3(45, y, 0.5f), new Vector3(1, 4, 2), 0);
-            externo.entryPoint = Rect("Entrada", externo.transform);
-            externo.entryPoint.position = new Vector3(45, y, 1);
-            externo.exitPoint = Rect("Saida", externo.transform);
-            externo.exitPoint.position = new Vector3(45, y, 0);
+            Faixa(externo.transform, out externo.entryPoint, out externo.exitPoint);
             Caixa<ElevadorEsperaExterno>("Espera " + andar, elevador.transform, new Vector3(55, y, 1), new Vector3(1, 4, 0.5f), 0).andar = andar;
         }
         return m;
     }
 
-    // A troca de faixa da escada: entra na faixa da escada (z = 1) ou volta à do andar (z = 0).
-    static void Faixa(ColisorEscada c)
+    // A troca de faixa da escada ou do elevador: entra na sua faixa (z = 1) ou volta à do andar (z = 0).
+    static void Faixa(Transform porta, out Transform entrada, out Transform saida)
     {
-        Vector3 p = c.transform.position;
-        c.entryPoint = Rect("Entrada", c.transform);
-        c.entryPoint.position = new Vector3(p.x, p.y, 1);
-        c.exitPoint = Rect("Saida", c.transform);
-        c.exitPoint.position = new Vector3(p.x, p.y, 0);
+        Vector3 p = porta.position;
+        entrada = Rect("Entrada", porta);
+        entrada.position = new Vector3(p.x, p.y, 1);
+        saida = Rect("Saida", porta);
+        saida.position = new Vector3(p.x, p.y, 0);
     }
 
     // Fase 3: um andar cheio.

@@ -123,7 +123,7 @@ public class ResultadoTestes : TesteDoJogo
             Recomecar();
             servidor.Registros.Clear();
             if (caso.servidor != null) servidor.Registros["1234567"] = new List<string> { caso.servidor.XmlSerialize() };
-            PlayerPrefs.folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "suspeitos-" + Guid.NewGuid());
+            PastaNova();
             if (caso.local != null) Salvar("1234567", caso.local);
             LogarNoServidor();
             Assert.Contains("txtUser: Usuário: 1234567", Tela);

@@ -22,9 +22,12 @@ public abstract class TesteDoJogo : IDisposable
     {
         Debug.Echo = false;
         HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:9");
-        PlayerPrefs.folder = Path.Combine(Path.GetTempPath(), "suspeitos-" + Guid.NewGuid());
+        PastaNova();
         Recomecar();
     }
+
+    // PlayerPrefs numa pasta nova, só deste teste.
+    protected static void PastaNova() { PlayerPrefs.folder = Path.Combine(Path.GetTempPath(), "suspeitos-" + Guid.NewGuid()); }
 
     // Reabre o jogo: as estáticas do jogo voltam ao início e o nível 0 é carregado.
     protected static void Recomecar()
@@ -110,16 +113,5 @@ public abstract class TesteDoJogo : IDisposable
         string[] canais = { "_ColorRC", "_ColorGC", "_ColorBC", "_ColorAC" };
         return Personagens().Single(p => foto.sprite.name.Contains("_" + p.personagemAnim.TipoCorpo + "_")
             && Enumerable.Range(0, 4).All(i => p.colorsDefault[i].Equals(foto.material.GetColor(canais[i]))));
-    }
-
-    protected static bool AlertaDado { get { return Host.Objects().Any(g => g.name == "txtCounting" && g.activeSelf) || FeedbackMudou; } }
-
-    static bool FeedbackMudou
-    {
-        get
-        {
-            var fb = GameController.instance.feedbackController;
-            return !fb.cameraAlerta.backgroundColor.Equals(fb.colorDefault);
-        }
     }
 }

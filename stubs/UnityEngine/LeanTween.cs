@@ -58,20 +58,20 @@ public static class LeanTween
         return d;
     }
 
-    static Func<Action<float>> From(float from, float to, Action<float> set)
+    static Action<float> From(float from, float to, Action<float> set)
     {
-        return () => r => set(from + (to - from) * r);
+        return r => set(from + (to - from) * r);
     }
 
     public static LTDescr moveY(RectTransform rectTrans, float to, float time)
     {
-        return Add(rectTrans, time, () => From(rectTrans.anchoredPosition.y, to, y => rectTrans.anchoredPosition = new Vector2(rectTrans.anchoredPosition.x, y))());
+        return Add(rectTrans, time, () => From(rectTrans.anchoredPosition.y, to, y => rectTrans.anchoredPosition = new Vector2(rectTrans.anchoredPosition.x, y)));
     }
 
     public static LTDescr moveLocalX(GameObject gameObject, float to, float time)
     {
         var t = gameObject.transform;
-        return Add(gameObject, time, () => From(t.localPosition.x, to, x => t.localPosition = new Vector3(x, t.localPosition.y, t.localPosition.z))());
+        return Add(gameObject, time, () => From(t.localPosition.x, to, x => t.localPosition = new Vector3(x, t.localPosition.y, t.localPosition.z)));
     }
 
     public static LTDescr move(RectTransform rectTrans, Vector3 to, float time)
@@ -86,12 +86,12 @@ public static class LeanTween
     public static LTDescr alpha(RectTransform rectTrans, float to, float time)
     {
         var g = rectTrans.GetComponent<Graphic>();
-        return Add(rectTrans, time, () => From(g.color.a, to, a => { var c = g.color; c.a = a; g.color = c; })());
+        return Add(rectTrans, time, () => From(g.color.a, to, a => { var c = g.color; c.a = a; g.color = c; }));
     }
 
     public static LTDescr alpha(CanvasGroup canvasGroup, float to, float time)
     {
-        return Add(canvasGroup, time, () => From(canvasGroup.alpha, to, a => canvasGroup.alpha = a)());
+        return Add(canvasGroup, time, () => From(canvasGroup.alpha, to, a => canvasGroup.alpha = a));
     }
 
     public static LTDescr scale(GameObject gameObject, Vector3 to, float time)
