@@ -16,6 +16,8 @@ public class Nivel1Testes : TesteDoJogo
         Assert.Equal(new[] { -60f, -30f, 0f, 30f, 60f }, pessoas.Select(p => p.transform.position.x));
         Assert.Equal(5, pessoas.Select(p => string.Join("/", p.colorsDefault)).Distinct().Count());
         Assert.Contains(pessoas, p => p.personagemMovimento.Fixo);
+        Assert.All(pessoas, p => Assert.Equal("ANM_Personagem_" + p.personagemAnim.TipoCorpo + "_Anm_3_0",
+            ((AnimatorOverrideController)p.personagemAnim.anmCorpoFundo.runtimeAnimatorController)["ANM_Default_3"].name));
         Assert.InRange(Exemplo.Achar("Left_Wall").transform.position.x, -82, -80);
         Assert.InRange(Exemplo.Achar("Right_Wall").transform.position.x, 80, 82);
         Assert.NotNull(Exemplo.Achar("Missao 1 Botoes 0").GetComponent<BotaDeSaidaHolder>());

@@ -138,6 +138,8 @@ namespace UnityEngine
             }
             if (systemTypeInstance.IsAssignableFrom(typeof(Sprite)) && images.Any(e => File.Exists(file + e)))
                 return new Sprite { name = Path.GetFileName(path) };
+            if (systemTypeInstance.IsAssignableFrom(typeof(AnimationClip)) && File.Exists(file + ".anim"))
+                return new AnimationClip { name = Path.GetFileName(path) };
             return null;
         }
 
