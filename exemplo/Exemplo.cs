@@ -3,7 +3,8 @@
 //   digitar <campo> <texto>  digita o texto num campo
 //   esperar <segundos>       deixa o jogo rodar
 //   arrastar <x0> <x1>       arrasta o mouse de um x a outro
-// Depois de cada um, mostra a tela: os textos e campos ativos, os botões que se podem clicar e os personagens.
+// Depois de cada um, mostra a tela: os textos e campos ativos, as imagens, as cores que não são brancas, o gráfico,
+// os botões que se podem clicar e os personagens (e quem está com a maleta).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -138,9 +139,13 @@ public static class Exemplo
 
     static string Cores(Material m)
     {
-        return string.Join("/", new[] { "_ColorRC", "_ColorGC", "_ColorBC", "_ColorAC" }.Select(n => m.GetColor(n))
-            .Select(c => ((int)(c.r * 255)).ToString("X2") + ((int)(c.g * 255)).ToString("X2") + ((int)(c.b * 255)).ToString("X2")));
+        return string.Join("/", new[] { "_ColorRC", "_ColorGC", "_ColorBC", "_ColorAC" }.Select(n => Hex(m.GetColor(n))));
     }
+
+    static string Hex(Color c) { return ((int)(c.r * 255)).ToString("X2") + ((int)(c.g * 255)).ToString("X2") + ((int)(c.b * 255)).ToString("X2"); }
+
+    // A cor de um texto ou imagem, depois da sua linha, quando não é branca.
+    static string Cor(Graphic g) { return Hex(g.color) == "FFFFFF" ? "" : " " + Hex(g.color); }
 
     public static string Tela()
     {
@@ -149,15 +154,19 @@ public static class Exemplo
         foreach (var g in visiveis)
         {
             var t = g.GetComponent<Text>();
-            if (t != null && t.text.Length > 0) s.AppendLine("  " + Nome(g) + ": " + t.text.Replace("\n", " "));
+            if (t != null && t.text.Length > 0) s.AppendLine("  " + Nome(g) + ": " + t.text.Replace("\n", " ") + Cor(t));
             var campo = g.GetComponent<InputField>();
             if (campo != null) s.AppendLine("  [" + Nome(g) + ": " + campo.text + "]");
         }
-        foreach (var img in visiveis.Select(g => g.GetComponent<Image>()).Where(i => i != null && i.sprite != null && i.name.StartsWith("imgPersonagem")))
-            s.AppendLine("  " + img.name + ": " + img.sprite.name + " " + Cores(img.material));
+        foreach (var img in visiveis.Select(g => g.GetComponent<Image>()).Where(i => i != null && (i.sprite != null || Cor(i) != "")))
+            s.AppendLine("  " + Nome(img.gameObject) + ":" + (img.sprite != null ? " " + img.sprite.name : "")
+                + (img.name.StartsWith("imgPersonagem") ? " " + Cores(img.material) : "") + Cor(img));
+        foreach (var grafico in visiveis.Select(g => g.GetComponent<UIChartPoints>()).Where(c => c != null && c.pontos?.Count > 0))
+            s.AppendLine("  Grafico: " + string.Join(" ", grafico.pontos.Select(p => (p.rectTransform.anchoredPosition.y / grafico.rtArea.sizeDelta.y * 100).ToString("0", CultureInfo.InvariantCulture))));
         s.AppendLine("  botões: " + string.Join(", ", visiveis.Where(Clicavel).Select(Nome)));
         var pessoas = visiveis.Select(g => g.GetComponent<Personagem>()).Where(p => p != null)
-            .Select(p => p.name + " " + (Vector2)p.transform.position + " corpo " + p.personagemAnim.TipoCorpo + " " + Cores(p.GetComponentInChildren<SpriteRenderer>().material)).ToList();
+            .Select(p => p.name + " " + (Vector2)p.transform.position + " corpo " + p.personagemAnim.TipoCorpo + " " + Cores(p.GetComponentInChildren<SpriteRenderer>().material)
+                + (p.GetComponentInChildren<MaletaPassageira>() != null ? " com a maleta" : "")).ToList();
         if (pessoas.Count > 0) s.AppendLine("  personagens:\n    " + string.Join("\n    ", pessoas));
         return s.ToString();
     }
