@@ -82,6 +82,7 @@ public class ResultadoTestes : TesteDoJogo
         Clicar("Jogos");
         Assert.Equal(0, Host.loadedLevel);
         Assert.Contains("txtTitle: Seleção de Jogo", Tela);
+        Assert.Equal(5, Host.Objects().Count(g => g.GetComponent<CheckMarkHolder>() != null));
 
         Jogar(ModoDeJogo.foqueNoPersonagem, Niveis.MaxFases - 1, false);
         GanharFoque();

@@ -39,7 +39,7 @@ public class MenuController : MonoBehaviour {
 
     void Awake()
     {
-        Init();
+        if (!_wasInitialized) Init();
     }
 
     public void Init()
