@@ -80,7 +80,7 @@ public static class Niveis
         sup.goFechaOpcoes.SetActive(false);
         sup.imgSoundButton = audio.imgBtAudioIni = Botao("Som", sup.optionGroup.transform, sup.BtChangeSound).GetComponent<Image>();
         Botao("Logoff", sup.optionGroup.transform, sup.BtLogoff);
-        audio.sprEnabled = new Sprite { name = "Som Ligado" };
+        audio.imgBtAudioIni.sprite = audio.sprEnabled = new Sprite { name = "Som Ligado" };
         audio.sprDisabled = new Sprite { name = "Som Desligado" };
         Preencher(audio);
 

@@ -94,6 +94,8 @@ public class Nivel1Testes : TesteDoJogo
         Assert.Contains("txtResultado: Tente Novamente...", Tela);
         Assert.Equal(LayerMask.NameToLayer("Destaque"), Alvo().gameObject.layer);
         Assert.All(Personagens().Where(p => p != Alvo()), p => Assert.NotEqual(LayerMask.NameToLayer("Destaque"), p.gameObject.layer));
+        Clicar(Alvo().name);
+        Assert.Contains("txtResultado: Tente Novamente...", Tela);
     }
 
     // Roda até todos saírem, seguindo o alvo: devolve o lado por onde ele saiu.

@@ -576,6 +576,7 @@ public class MissaoController : MonoBehaviour {
 		}
 		
 		desempenhoFaseAtual.resultado = victory;
+		_respondido = true;
 		
 		GameController.instance.SavePlayerData(true);
 		
