@@ -211,6 +211,10 @@ public class Nivel0Testes : TesteDoJogo
         Assert.Contains("Fase B4/Numero: 8", Tela);
         Clicar("Voltar");
         Assert.Contains("txtTitle: Seleção de Jogo", Tela);
+        // reaberta, volta à primeira página: sem página anterior
+        Clicar("Jogar");
+        Assert.Contains("Fase B1/Numero: 1", Tela);
+        Assert.DoesNotContain("Fases Anteriores", Tela);
     }
 
     [Fact]
@@ -220,6 +224,15 @@ public class Nivel0Testes : TesteDoJogo
         Clicar("Jogar");
         Assert.Contains("botões: Opcoes, Fase A1, Proximas Fases, Voltar", Tela);
         var musica = GameController.instance.audioController.bgMenu;
+        // soltar sobre a fase depois de arrastar para a direita não a escolhe
+        Input.Set(new Vector2(300, 360), true);
+        Host.Frame(Exemplo.Quadro);
+        Input.Set(new Vector2(400, 360), true);
+        Host.Frame(Exemplo.Quadro);
+        Input.Set(new Vector2(400, 360), false);
+        Clicar("Fase A1");
+        Rodar(1.2f);
+        Assert.DoesNotContain("Carregando", Tela);
         Clicar("Fase A1");
         Assert.Contains("txtCarregando: Carregando...", Tela);
         Rodar(0.5f);

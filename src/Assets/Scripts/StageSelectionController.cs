@@ -67,6 +67,8 @@ public class StageSelectionController : MonoBehaviour
 
         // volta para a página inicial
         _currentPage = 0;
+        stageSelection.btMoveLeft.interactable = _currentPage > 0;
+        stageSelection.btMoveRight.interactable = _currentPage < 4;
 
 		lastStageAdded = GameController.currentPlayerData.desempenhoGeral[(int)GameController.ModoDeJogoEscolhido].ultimaFaseLiberada;
 
@@ -91,7 +93,7 @@ public class StageSelectionController : MonoBehaviour
 
     public void SetStage(int stageId)
     {
-        if (dist > deltaMin || _movingPages || _movingByDrag || _ignoreMouseButton)
+        if (distAbs > deltaMin || _movingPages || _movingByDrag || _ignoreMouseButton)
             return;
 
         GameController.missaoDefinida = true;

@@ -162,7 +162,7 @@ public class MenuController : MonoBehaviour {
 
     public void BtPlay()
     {
-        if (dist > deltaMin || _movingPages || _movingByDrag || _ignoreMouseButton) return;
+        if (distAbs > deltaMin || _movingPages || _movingByDrag || _ignoreMouseButton) return;
         Close();
         GameController.ModoDeJogoEscolhido = (ModoDeJogo)_currentGameplay;
         _stageSelection.Open();
