@@ -20,6 +20,7 @@ public class FerramentasTestes
         Assert.Equal("1234", "$1.234,56".FromCurrencyStringToInt());
         Assert.Equal("45", "45%".FromPercentString());
         Assert.Equal(2.7f, 2.79f.ClearFloat());
+        Assert.Equal(2.79f, 2.799f.ClearFloat(2));
         Assert.Equal("segredo", "segredo".Encrypt().Decrypt());
         Assert.True("ana@escola.com.br".IsValidEmail());
 

@@ -76,7 +76,7 @@ namespace NorvaTia
 
         public static float ClearFloat(this float value, int casas = 1)
         {
-            return value = (((int)(value * 10 * casas)) / (10f * casas));
+            return value = (((int)(value * Mathf.Pow(10, casas))) / Mathf.Pow(10, casas));
         }
 
         public static string[] ReadXmlString(this string myXml)

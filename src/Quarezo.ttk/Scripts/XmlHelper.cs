@@ -35,12 +35,16 @@ namespace NorvaTia
                 }
 
                 sw = t.CreateText();
-
-                // Write xml data
-                sw.Write(data);
-
-                // Close the file
-                sw.Close();
+                try
+                {
+                    // Write xml data
+                    sw.Write(data);
+                }
+                finally
+                {
+                    // Close the file
+                    sw.Close();
+                }
 
                 Busy = false;
                 Debug.Log("Xml Created at " + t.Directory + "\\" + fileName);
