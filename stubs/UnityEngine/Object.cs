@@ -154,6 +154,8 @@ namespace UnityEngine
             if (c.Step()) Host.coroutines.Add(c);
             return c;
         }
+
+        public void StopAllCoroutines() { Host.coroutines.RemoveAll(c => c.owner == this); }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]

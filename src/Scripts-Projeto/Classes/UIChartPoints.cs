@@ -19,6 +19,7 @@ public class UIChartPoints : MonoBehaviour {
         }
         pontos = new List<Image>();
 
+        StopAllCoroutines();
         StartCoroutine( DrawLine( delay, duration ) );
     }
 
