@@ -47,12 +47,16 @@ public static class Exemplo
         switch (partes[0])
         {
             case "clicar": return Clicar(resto);
-            case "esperar": Rodar(float.Parse(resto, CultureInfo.InvariantCulture)); return true;
+            case "esperar":
+                if (!float.TryParse(resto, NumberStyles.Float, CultureInfo.InvariantCulture, out float segundos)) return false;
+                Rodar(segundos);
+                return true;
             case "digitar":
                 var campo = resto.Split(' ', 2);
                 return Digitar(campo[0], campo.Length > 1 ? campo[1] : "");
             case "arrastar":
-                var x = resto.Split(' ').Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
+                var x = resto.Split(' ').Select(s => float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out float v) ? v : float.NaN).ToArray();
+                if (x.Length != 2 || x.Any(float.IsNaN)) return false;
                 Arrastar(x[0], x[1]);
                 return true;
         }
@@ -86,7 +90,7 @@ public static class Exemplo
 
     public static bool Digitar(string nome, string texto)
     {
-        var campo = Visiveis().Select(g => g.GetComponent<InputField>()).FirstOrDefault(c => c != null && c.name == nome && c.interactable);
+        var campo = Visiveis().Select(g => g.GetComponent<InputField>()).FirstOrDefault(c => c != null && Nome(c.gameObject) == nome && c.interactable);
         if (campo == null) return false;
         campo.text = texto;
         Rodar(Quadro);
