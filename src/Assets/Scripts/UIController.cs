@@ -68,9 +68,9 @@ public class UIController : MonoBehaviour
 
         for (int i = 0; i < 4; i++)
         {
-            Sprite[] sprits = Resources.LoadAll<Sprite>("ArtsContents/Texture/Personagens/Personagem_" + i + "/Walking/Personagem_" + i + "_Walk");
+            Sprite[] sprites = Resources.LoadAll<Sprite>("ArtsContents/Texture/Personagens/Personagem_" + i + "/Walking/Personagem_" + i + "_Walk");
 
-            Sprite charPart = sprits[0];
+            Sprite charPart = sprites[0];
 
             _spritesPersonagensObjetivo.Add(charPart);
         }

@@ -26,8 +26,8 @@ public class ColisorAleatorio : MonoBehaviour {
 
                 if (PodeMudarSentido)
                 {
-                    var theInt = (int)(f * 100); // Transforma no valor bruto.
-                    if (theInt % 2 > 0)
+                    var valorBruto = (int)(f * 100); // Transforma no valor bruto.
+                    if (valorBruto % 2 > 0)
                     {
                         p.Subindo = !p.Subindo;
                     }

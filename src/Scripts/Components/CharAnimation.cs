@@ -37,10 +37,10 @@ public class CharAnimation : MonoBehaviour {
                 for (int it = 0; it < animatorsDasPartesDoCorpo.Length; it++)
                 {
                     // Troca a animaçao
-                    var clipEsse = _ac.personagens[corpo].anmPersonagem[K].clipes[it];
-                    if (clipEsse != null)
+                    var clip = _ac.personagens[corpo].anmPersonagem[K].clipes[it];
+                    if (clip != null)
                     {
-                        ChangeAnimation(animatorsDasPartesDoCorpo[it], "ANM_Default_" + K, clipEsse );
+                        ChangeAnimation(animatorsDasPartesDoCorpo[it], "ANM_Default_" + K, clip );
                     }
 
                     laco++;

@@ -15,15 +15,15 @@ public class FeedbackController : MonoBehaviour
 
     public Text txtCounting;
 
-    GameObject prfFeedbackWright;
-    GameObject prfFeebackWrong;
+    GameObject prfFeedbackRight;
+    GameObject prfFeedbackWrong;
     AudioController _audioController;
 
     void Awake()
     {
         _audioController = GameController.instance.audioController;
-        prfFeedbackWright = Resources.Load("ArtsContents/Prefabs/Feedback/PRF_Wave Correta", typeof(GameObject)) as GameObject;
-        prfFeebackWrong = Resources.Load("ArtsContents/Prefabs/Feedback/PRF_Wave Errada", typeof(GameObject)) as GameObject;
+        prfFeedbackRight = Resources.Load("ArtsContents/Prefabs/Feedback/PRF_Wave Correta", typeof(GameObject)) as GameObject;
+        prfFeedbackWrong = Resources.Load("ArtsContents/Prefabs/Feedback/PRF_Wave Errada", typeof(GameObject)) as GameObject;
     }
 
     public void StartWarning(bool showCounting, bool victory)
@@ -78,7 +78,7 @@ public class FeedbackController : MonoBehaviour
     {
 		_audioController.Play(correct ? _audioController.asAcerto : _audioController.asErro);
 
-        GameObject wave = Instantiate(correct ? prfFeedbackWright : prfFeebackWrong, Vector3.zero, Quaternion.identity) as GameObject;
+        GameObject wave = Instantiate(correct ? prfFeedbackRight : prfFeedbackWrong, Vector3.zero, Quaternion.identity) as GameObject;
         wave.transform.SetParent(parent);
         wave.transform.localPosition = Vector3.up;
         Destroy(wave, 3);

@@ -287,9 +287,9 @@ public class MissaoController : MonoBehaviour {
 		//Cria combinações aleatorias a partir de uma lista especifica de combinações
 		combinacoesRegulares = Cores.Combinacoes.XmlSerialize().XmlDeserialize< List<int[]> >();
 		for(int i=0; i<spawns.Count; i++) {
-			int count =	Random.Range(0, combinacoesRegulares.Count);
-			combinacoesAleatorias.Add(combinacoesRegulares[count]);
-			combinacoesRegulares.RemoveAt(count);
+			int indice =	Random.Range(0, combinacoesRegulares.Count);
+			combinacoesAleatorias.Add(combinacoesRegulares[indice]);
+			combinacoesRegulares.RemoveAt(indice);
 		}
 		
 		for(int i=0; i<spawns.Count; i++) {
@@ -530,17 +530,17 @@ public class MissaoController : MonoBehaviour {
 			case ModoDeJogo.todosSaoSuspeitos:
 				_respondido = false;
 				
-				bool ohRightAnswer = id == _alvoId;
+				bool acertou = id == _alvoId;
 				
-				if(ohRightAnswer) {
+				if(acertou) {
 					desempenhoFaseAtual.acertos ++;
 				} else {
 					desempenhoFaseAtual.tentativasErradas ++;
 				}
 				
-				_feedbackController.RightAnswer(ohRightAnswer, _personagens[id].transform);
+				_feedbackController.RightAnswer(acertou, _personagens[id].transform);
 				
-				if(ohRightAnswer) {
+				if(acertou) {
 					contagemDePersonagens--;
 					
 					int aux = _alvoId;
@@ -610,7 +610,7 @@ public class MissaoController : MonoBehaviour {
 		
 		int saidaId = 0;
 		Vector3 spawnPos = MissaoAtual.spawns[0].transform.position;
-		Vector3 btPos = new Vector3(0.5f,1,3);
+		Vector3 escalaSaida = new Vector3(0.5f,1,3);
 		for(int i=0; i<MissaoAtual.floorCenters.Length; i++) {
 			RectTransform btClone = Instantiate(btExitReference);
 			_botoesLinha.Add(btClone.gameObject);
@@ -633,9 +633,9 @@ public class MissaoController : MonoBehaviour {
 				RaycastHit hit;
 				Vector3 raycastDirection = -MissaoAtual.floorCenters[i].right;
 				
-				bool invino = saidaId%2>0;
+				bool saidaDireita = saidaId%2>0;
 				
-				if( invino ) {
+				if( saidaDireita ) {
 					raycastDirection *= -1;
 				}
 								
@@ -644,8 +644,8 @@ public class MissaoController : MonoBehaviour {
 					GameObject saida = GameObject.CreatePrimitive(PrimitiveType.Cube);
 					saida.name = "Saida " + saidaId;
 					saida.transform.SetParent(saidas.transform);
-					saida.transform.localScale = btPos;
-					saida.transform.position = hit.point + Vector3.right * (invino ? 1 : -1) * 2;
+					saida.transform.localScale = escalaSaida;
+					saida.transform.position = hit.point + Vector3.right * (saidaDireita ? 1 : -1) * 2;
 					saida.GetComponent<Renderer>().enabled = false;
 					ColisorDeSaida cs = saida.AddComponent<ColisorDeSaida>();
 					cs.SaidaId = saidaId;
