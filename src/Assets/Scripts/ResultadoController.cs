@@ -51,7 +51,7 @@ public class ResultadoController : MonoBehaviour
 
         LeanTween.alpha(holder.imgBg.rectTransform, currentAlpha, 0.5f);
         LeanTween.alpha(holder.canvasGroup, 1, 0.5f);
-        LeanTween.scale(holder.canvasGroup.gameObject, new Vector3(1, 1, 1), 1).setEase(LeanTweenType.easeOutBounce);
+        LeanTween.scale(holder.canvasGroup.gameObject, Vector3.one, 1).setEase(LeanTweenType.easeOutBounce);
 
         holder.chartPoints.DrawLineWithDelay(0.5f, 2f);
 

@@ -70,9 +70,7 @@ public class UIController : MonoBehaviour
         {
             Sprite[] sprites = Resources.LoadAll<Sprite>("ArtsContents/Texture/Personagens/Personagem_" + i + "/Walking/Personagem_" + i + "_Walk");
 
-            Sprite charPart = sprites[0];
-
-            _spritesPersonagensObjetivo.Add(charPart);
+            _spritesPersonagensObjetivo.Add(sprites[0]);
         }
 
         LeanTween.moveY(rtLoading, Screen.height * 1.5f, 1).setDelay(0.5f);

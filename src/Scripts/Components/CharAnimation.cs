@@ -30,8 +30,6 @@ public class CharAnimation : MonoBehaviour {
         TipoCorpo = corpo;
         try
         {
-            var laco = 0;
-            
             for (int K = 0; K < _ac.personagens[corpo].anmPersonagem.Length; K++)
             {
                 for (int it = 0; it < animatorsDasPartesDoCorpo.Length; it++)
@@ -42,8 +40,6 @@ public class CharAnimation : MonoBehaviour {
                     {
                         ChangeAnimation(animatorsDasPartesDoCorpo[it], "ANM_Default_" + K, clip );
                     }
-
-                    laco++;
                 }
             }
         }

@@ -78,7 +78,7 @@ public class FeedbackController : MonoBehaviour
     {
 		_audioController.Play(correct ? _audioController.asAcerto : _audioController.asErro);
 
-        GameObject wave = Instantiate(correct ? prfFeedbackRight : prfFeedbackWrong, Vector3.zero, Quaternion.identity) as GameObject;
+        GameObject wave = Instantiate(correct ? prfFeedbackRight : prfFeedbackWrong, Vector3.zero, Quaternion.identity);
         wave.transform.SetParent(parent);
         wave.transform.localPosition = Vector3.up;
         Destroy(wave, 3);

@@ -180,7 +180,7 @@ public class GameController : MonoBehaviour
         {
             activateOnAwake[i].SetActive(true);
         }
-        CameraAdjust = screenDefault.x / screenDefault.y / ((float)Screen.width / (float)Screen.height);
+        CameraAdjust = screenDefault.x / screenDefault.y / ((float)Screen.width / Screen.height);
 
         if (voltandoDoJogo)
         {

@@ -296,7 +296,7 @@ public class MissaoController : MonoBehaviour {
 			spawns[i].gameObject.SetActive(false);
 			
 			if(i<combinacoesAleatorias.Count) {
-				Personagem p =  Instantiate(personagemPrefab, spawns[i].transform.position, spawns[i].transform.rotation) as Personagem;
+				Personagem p =  Instantiate(personagemPrefab, spawns[i].transform.position, spawns[i].transform.rotation);
 				int[] combinacao = combinacoesAleatorias[i];
 				
 				CharAnimation anim = p.GetComponent<CharAnimation>();
@@ -615,7 +615,7 @@ public class MissaoController : MonoBehaviour {
 			RectTransform btClone = Instantiate(btExitReference);
 			_botoesLinha.Add(btClone.gameObject);
 			btClone.transform.SetParent(btExitHolder);
-			btClone.transform.localScale = new Vector3(1,1,1);
+			btClone.transform.localScale = Vector3.one;
 			btClone.sizeDelta = new Vector2(btExitHolder.sizeDelta.x, btClone.sizeDelta.y);
 			btClone.anchoredPosition = Vector2.up *  mainCamera.WorldToScreenPoint(MissaoAtual.floorCenters[i].position).y;
 			btClone.name = MissaoAtual.name + " Botoes " + i;

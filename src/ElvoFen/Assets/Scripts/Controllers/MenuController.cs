@@ -57,15 +57,14 @@ public class MenuController : MonoBehaviour {
         _currentGameplay = (int)GameController.ModoDeJogoEscolhido;
         _checkMarks = new CheckMarkHolder[_numberOfGameplays];
         CheckMarkHolder cmPrefab = Resources.Load("ArtsContents/Prefabs/Menu/PRF_CheckMark_Menu", typeof(CheckMarkHolder)) as CheckMarkHolder;
-        Vector3 cmScale = new Vector3(1f, 1f, 1f);
-        Vector2 cmPosition = -Vector2.right * checkMarksDistance * (int)(_numberOfGameplays / 2);
+        Vector2 cmPosition = -Vector2.right * checkMarksDistance * (_numberOfGameplays / 2);
         Vector2 cmIncrease = Vector2.right * checkMarksDistance;
         for (int i = 0; i < _numberOfGameplays; i++)
         {
-            CheckMarkHolder newCM = GameObject.Instantiate(cmPrefab) as CheckMarkHolder;
+            CheckMarkHolder newCM = GameObject.Instantiate(cmPrefab);
             newCM.name = "CheckMark_" + i;
             newCM.transform.SetParent(uiContainer.rtCheckMarksContainer);
-            newCM.transform.localScale = cmScale;
+            newCM.transform.localScale = Vector3.one;
             newCM.rtHolder.anchoredPosition = cmPosition + cmIncrease * i;
             newCM.Init(i, cmInactiveColor, false);
             _checkMarks[i] = newCM;
@@ -92,7 +91,7 @@ public class MenuController : MonoBehaviour {
         if (String.IsNullOrEmpty(Login.IdSessao)) menuSuperior.txtUser.text = "Usuário: Visitante";
         else menuSuperior.txtUser.text = "Usuário: " + Login.IdUsuario;
         uiContainer.holderImageDefault.imgGameplayPrint.sprite = gameplays[_currentGameplay].images[0];
-        _modoDeJogoJogados = new bool[5];
+        _modoDeJogoJogados = new bool[_numberOfGameplays];
 		for (int i = 0; i < _modoDeJogoJogados.Length; i++)
         {
 			_modoDeJogoJogados[i] = GameController.instance.desempenhoDia.desempenhoJogo[i].desempenhoFases.Count > 0;
@@ -230,7 +229,7 @@ public class MenuController : MonoBehaviour {
                     if (dist > 0f)
                     {
                         uiContainer.holderImageDefault.rtGameplay.anchoredPosition = Vector2.right * -dist;
-                        uiContainer.holderImageDefault.canvasGroup.alpha = 1f - 1f * (distAbs / imageGameplayDistance);
+                        uiContainer.holderImageDefault.canvasGroup.alpha = 1f - distAbs / imageGameplayDistance;
                         if (uiContainer.holderImageOutside.rtGameplay.anchoredPosition.x < 0f)
                         {
                             int nextGameplayIndex = _currentGameplay + 1 < _numberOfGameplays ? _currentGameplay + 1 : 0;
@@ -240,12 +239,12 @@ public class MenuController : MonoBehaviour {
                             uiContainer.holderImageOutside.imgGameplayPrint.sprite = gameplays[nextGameplayIndex].images[0];
                         }
                         uiContainer.holderImageOutside.rtGameplay.anchoredPosition = Vector2.right * (imageGameplayDistance - dist);
-                        uiContainer.holderImageOutside.canvasGroup.alpha = 1f * (distAbs / imageGameplayDistance);
+                        uiContainer.holderImageOutside.canvasGroup.alpha = distAbs / imageGameplayDistance;
                     }
                     else
                     {
                         uiContainer.holderImageDefault.rtGameplay.anchoredPosition = Vector2.right * -dist;
-                        uiContainer.holderImageDefault.canvasGroup.alpha = 1f - 1f * (distAbs / imageGameplayDistance);
+                        uiContainer.holderImageDefault.canvasGroup.alpha = 1f - distAbs / imageGameplayDistance;
                         if (uiContainer.holderImageOutside.rtGameplay.anchoredPosition.x > 0f)
                         {
                             int nextGameplayIndex = _currentGameplay > 0 ? _currentGameplay - 1 : _numberOfGameplays - 1;
@@ -255,7 +254,7 @@ public class MenuController : MonoBehaviour {
                             uiContainer.holderImageOutside.imgGameplayPrint.sprite = gameplays[nextGameplayIndex].images[0];
                         }
                         uiContainer.holderImageOutside.rtGameplay.anchoredPosition = Vector2.right * (-imageGameplayDistance - dist);
-                        uiContainer.holderImageOutside.canvasGroup.alpha = 1f * (distAbs / imageGameplayDistance);
+                        uiContainer.holderImageOutside.canvasGroup.alpha = distAbs / imageGameplayDistance;
                     }
                 }
             }
